@@ -1,0 +1,107 @@
+using System;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using log4net;
+
+namespace PodcastDiscovery
+{
+    public partial class FrmLogin : Form
+    {
+        private readonly string _registrySubKey;
+        private readonly ILog _log;
+
+        public string Username { get; private set; }
+        public string Password { get; private set; }
+        public string ServiceSite { get; private set; }
+
+        public FrmLogin(string registrySubKey, ILog log)
+        {
+            InitializeComponent();
+            _registrySubKey = registrySubKey;
+            _log = log ?? throw new ArgumentNullException(nameof(log));
+            InitializeLoginParams();
+        }
+
+        private void InitializeLoginParams()
+        {
+            var rootKey = Registry.CurrentUser;
+            var key = rootKey.OpenSubKey(_registrySubKey, true);
+            if (key == null)
+            {
+                key = rootKey.CreateSubKey(_registrySubKey);
+                if (key != null)
+                {
+                    key.SetValue("Username", "");
+                    key.SetValue("Password", "");
+                    key.SetValue("URL", "");
+                }
+            }
+            else try
+            {
+                txtUsername.Text = (string)key.GetValue("Username");
+                txtPassword.Text = (string)key.GetValue("Password");
+                txtServiceUrl.Text = (string)key.GetValue("URL");
+            }
+            catch (Exception ex)
+            {
+                var msg = "Error loading login data in registry: " + ex.Message;
+                _log.Error(msg);
+                MessageBox.Show(msg, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+
+        private void SaveLoginParams()
+        {
+            try
+            {
+                var key = Registry.CurrentUser.OpenSubKey(_registrySubKey, true);
+                if (key == null)
+                    throw new NullReferenceException("dumpReg");
+                key.SetValue("Username", Username);
+                key.SetValue("Password", Password);
+                key.SetValue("URL", ServiceSite);
+            }
+            catch (Exception ex)
+            {
+                var msg = "Error saving login data in registry: " + ex.Message;
+                _log.Error(msg);
+                MessageBox.Show(msg, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+
+        private void txtUsername_TextChanged(object sender, EventArgs e)
+        {
+            btnOK.Enabled = ValidateTextEntries();
+        }
+
+        private void txtPassword_TextChanged(object sender, EventArgs e)
+        {
+            btnOK.Enabled = ValidateTextEntries();
+        }
+
+        private void txtServiceUrl_TextChanged(object sender, EventArgs e)
+        {
+            btnOK.Enabled = ValidateTextEntries();
+        }
+
+        private bool ValidateTextEntries()
+        {
+            var usernameIsValid = !string.IsNullOrWhiteSpace(txtUsername.Text);
+            var passwordIsValid = !string.IsNullOrWhiteSpace(txtPassword.Text);
+            var urlIsValid = !string.IsNullOrWhiteSpace(txtServiceUrl.Text) &&
+                             Uri.IsWellFormedUriString(txtServiceUrl.Text, UriKind.Absolute);
+            return usernameIsValid && passwordIsValid && urlIsValid;
+        }
+
+        private void btnOK_Click(object sender, EventArgs e)
+        {
+            this.Username = txtUsername.Text.Trim();
+            this.Password = txtPassword.Text.Trim();
+            this.ServiceSite = txtServiceUrl.Text.Trim();
+
+            SaveLoginParams();
+
+            this.DialogResult = DialogResult.OK;
+        }
+    }
+}
