@@ -226,8 +226,10 @@ namespace PodcastDiscovery {
     }
 
     private void UpdateSegmentListPanel(List<string> segmentInfo) {
-      // Replacing the DataSource refreshes the list from the control's latest segment strings.
-      segmentList.DataSource = segmentInfo;
+      // The list is refilled from the control's latest segment strings. Items are replaced rather
+      // than the DataSource, which throws under Mono for a list with SelectionMode.None.
+      segmentList.Items.Clear();
+      segmentList.Items.AddRange(segmentInfo.ToArray());
       Invalidate(true);
     }
 
