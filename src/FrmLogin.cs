@@ -20,6 +20,7 @@ namespace PodcastDiscovery
             _registrySubKey = registrySubKey;
             _log = log ?? throw new ArgumentNullException(nameof(log));
             InitializeLoginParams();
+            btnOK.Enabled = ValidateTextEntries();
         }
 
         private void InitializeLoginParams()
