@@ -373,6 +373,8 @@ namespace PodcastDiscovery {
       this.audioTrackScaleComboBox.Size = new System.Drawing.Size(123, 39);
       this.audioTrackScaleComboBox.TabIndex = 1;
       this.audioTrackScaleComboBox.TextChanged += new System.EventHandler(this.audioTrackScaleFactorComboBox_TextChanged);
+      // Mono raises no TextChanged when a drop-down list's selection changes, so the selection change is handled too.
+      this.audioTrackScaleComboBox.SelectedIndexChanged += new System.EventHandler(this.audioTrackScaleFactorComboBox_TextChanged);
       // 
       // label2
       // 
