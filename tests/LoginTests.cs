@@ -66,6 +66,7 @@ namespace Tests
 				var username = login.Controls.Find("txtUsername", true).Single();
 				var password = login.Controls.Find("txtPassword", true).Single();
 				var url = login.Controls.Find("txtServiceUrl", true).Single();
+				Assert.False(ok.Enabled);
 
 				username.Text = "agent1";
 				password.Text = "secret1";

@@ -39,6 +39,22 @@ namespace Tests
 			_control.GetPodcastSplitSegments().Select(s => (s.StartOffset.TotalSeconds, s.Duration.TotalSeconds, s.SegmentType)).ToList();
 
 		[Fact]
+		public void SplitDialogScaleBoxZoomsTheTrack()
+		{
+			var creative = new Fingerprint { CreativeId = 1002, StartOffset = TimeSpan.FromSeconds(70), Duration = TimeSpan.FromSeconds(45) };
+			using (var dialog = new FrmSplitFingerprint(creative, position => { }, (s, e) => { }, TimeSpan.FromSeconds(150), 10, DiscoveryServer.Log))
+			{
+				dialog.Show();
+				dialog.UpdateAudioPlayback(90);
+				var control = (FingerprintSplitControl)dialog.Controls.Find("fingerprintSplitControl", true).Single();
+				var unscaled = control.GetAudioPlaybackThumbLocation().X;
+
+				((ComboBox)dialog.Controls.Find("audioTrackScaleComboBox", true).Single()).SelectedIndex = 2;
+				Assert.InRange(control.GetAudioPlaybackThumbLocation().X / unscaled, 3.9, 4.1);
+			}
+		}
+
+		[Fact]
 		public void MarkerKeepsTheMinimumFromNeighboursAndEnds()
 		{
 			MarkAt(5, SegmentType.None);
