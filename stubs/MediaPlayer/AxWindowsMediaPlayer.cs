@@ -108,7 +108,7 @@ namespace AxWMPLib
 
 			public void pause()
 			{
-				if (_player.IsMediaOpen && _player.State == WMPLib.WMPPlayState.wmppsPlaying)
+				if (_player.State == WMPLib.WMPPlayState.wmppsPlaying)
 					Hold(WMPLib.WMPPlayState.wmppsPaused);
 			}
 
