@@ -142,9 +142,17 @@ namespace PodcastDiscovery
 				_log.Info($"Current index in Go Back queue: {_currentGoBackIndex}; Queue Size: {_goBackList.Count}");
 			}
 
-			// Move the queue position to the go back fingerprint when it is still in the queue
+			// Move the queue position to the go back fingerprint; a refreshed queue that no longer holds it
+			// gets it back at the queue position, so the actions go to it and the queue then goes on from there
 			_fingerprintId = fingerprintId;
 			int index = creativeIDs.IndexOf(fingerprintId);
+			if (index == -1 && fingerprintId != -1)
+			{
+				var queue = _creativeQueue.ToList();
+				index = _currentCreativeIndex;
+				queue.Insert(index, new KeyValuePair<int, bool>(fingerprintId, true));
+				_creativeQueue = queue.ToDictionary(entry => entry.Key, entry => entry.Value);
+			}
 			if (index != -1 && fingerprintId != -1)
 			{
 				_currentCreativeIndex = index;

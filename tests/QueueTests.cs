@@ -42,7 +42,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public async Task QueuePassesOverACreativeLockedByAnotherSessionAndRestoresWithoutRevisiting()
+		public async Task QueuePassesOverACreativeLockedByAnotherSessionRestoresWithoutRevisitingAndGoesBackToWhatItDropped()
 		{
 			using (var server = new DiscoveryServer())
 			{
@@ -58,6 +58,13 @@ namespace Tests
 				await other.RemoveCreatives();
 				Assert.True(await agent.GetListOfCreatives(NewYork, MostFrequent, English, restoreQueuePosition: true));
 				Assert.True(agent.HasPreviouslyRefreshedQueue());
+				Assert.Equal(1002, await Next(agent));
+
+				// Go Back to 1001, which the refreshed queue dropped: Junk goes to 1001, then 1002 comes again.
+				Assert.True(await agent.SkipCreative(Listened, DateTimeOffset.Now, true));
+				Assert.Equal(1001, await Next(agent, isGoBack: true));
+				Assert.True(await agent.JunkCreative(Listened, DateTimeOffset.Now, false));
+				Assert.Equal(new List<int> { 1002 }, await OpenIds(server, NewYork));
 				Assert.Equal(1002, await Next(agent));
 			}
 		}
