@@ -202,6 +202,9 @@ namespace PodcastDiscovery.Controls
 					UpdateSegmentForNeighboringMarkers(splitMarker.GetAudioTime(), SegmentType.None, SegmentType.None);
 
 					var buttonToDelete = splitMarker.GetDeleteMarkerButton();
+					// Mono leaves the focus on the clicked button once it is removed, so the dialog would
+					// get no more keys; the focus is moved here first.
+					Focus();
 					buttonToDelete.Enabled = buttonToDelete.Visible = false;
 					Controls.Remove(buttonToDelete);
 					buttonToDelete.Dispose();
