@@ -1,4 +1,6 @@
 using System;
+using System.Security.Cryptography;
+using System.Text;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using log4net;
@@ -40,7 +42,10 @@ namespace PodcastDiscovery
             else try
             {
                 txtUsername.Text = (string)key.GetValue("Username");
-                txtPassword.Text = (string)key.GetValue("Password");
+                // The password is kept encrypted for the current user; an unencrypted one is not read back.
+                txtPassword.Text = key.GetValue("Password") is byte[] password
+                    ? Encoding.UTF8.GetString(ProtectedData.Unprotect(password, null, DataProtectionScope.CurrentUser))
+                    : "";
                 txtServiceUrl.Text = (string)key.GetValue("URL");
             }
             catch (Exception ex)
@@ -49,17 +54,18 @@ namespace PodcastDiscovery
                 _log.Error(msg);
                 MessageBox.Show(msg, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
+            key?.Dispose();
         }
 
         private void SaveLoginParams()
         {
             try
             {
-                var key = Registry.CurrentUser.OpenSubKey(_registrySubKey, true);
+                using var key = Registry.CurrentUser.OpenSubKey(_registrySubKey, true);
                 if (key == null)
                     throw new NullReferenceException("dumpReg");
                 key.SetValue("Username", Username);
-                key.SetValue("Password", Password);
+                key.SetValue("Password", ProtectedData.Protect(Encoding.UTF8.GetBytes(Password), null, DataProtectionScope.CurrentUser));
                 key.SetValue("URL", ServiceSite);
             }
             catch (Exception ex)

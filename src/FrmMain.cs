@@ -1297,7 +1297,7 @@ namespace PodcastDiscovery
         {
             // Self-promo passes only when paired with the self-promo title ID; any other known ad
             // type passes by itself.
-            return _adType == AdType.SelfPromo && _newTitleId == _selfPromoTitleId || _adType != AdType.Unknown;
+            return _adType == AdType.SelfPromo ? _newTitleId == _selfPromoTitleId : _adType != AdType.Unknown;
         }
 
         private void adTypeRadioButtons_CheckedChanged(object sender, EventArgs e)
@@ -1701,7 +1701,11 @@ namespace PodcastDiscovery
                     }
                     break;
                 case WmPlaybackPlayOrPause:
-                    if (!_ignoreMediaErrors)
+                    if (!_ignoreMediaErrors && player.playState == WMPPlayState.wmppsPlaying)
+                    {
+                        player.Ctlcontrols.pause();
+                    }
+                    else if (!_ignoreMediaErrors)
                     {
                         player.Ctlcontrols.play();
                     }

@@ -1,10 +1,12 @@
 using System.Linq;
 using System.Net.Http;
+using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using log4net;
 using log4net.Appender;
 using log4net.Config;
+using Microsoft.Win32;
 using PodcastDiscovery;
 using Xunit;
 
@@ -77,6 +79,25 @@ namespace Tests
 				password.Text = " ";
 				Assert.False(ok.Enabled);
 			}
+		}
+
+		[Fact]
+		public void LoginKeepsThePasswordEncryptedAndShowsItNextTime()
+		{
+			const string subKey = @"Software\PodcastDiscoveryTests\Saved";
+			Registry.CurrentUser.DeleteSubKeyTree(subKey, false);
+			using (var login = new FrmLogin(subKey, DiscoveryServer.Log))
+			{
+				login.Show();
+				login.Controls.Find("txtUsername", true).Single().Text = "agent1";
+				login.Controls.Find("txtPassword", true).Single().Text = "secret1";
+				login.Controls.Find("txtServiceUrl", true).Single().Text = "http://127.0.0.1:5080/";
+				((Button)login.Controls.Find("btnOK", true).Single()).PerformClick();
+			}
+			using (var key = Registry.CurrentUser.OpenSubKey(subKey))
+				Assert.DoesNotContain("secret1", Encoding.UTF8.GetString(Assert.IsType<byte[]>(key.GetValue("Password"))));
+			using (var login = new FrmLogin(subKey, DiscoveryServer.Log))
+				Assert.Equal("secret1", login.Controls.Find("txtPassword", true).Single().Text);
 		}
 	}
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using PodcastDiscovery;
 using PodcastDiscovery.Controls;
@@ -17,12 +19,13 @@ namespace Tests
 		private readonly Form _form = new Form();
 		private readonly FingerprintSplitControl _control = new FingerprintSplitControl();
 		private List<string> _segmentLabels = new List<string>();
+		private readonly List<double> _seeks = new List<double>();
 
 		public SplitControlTests()
 		{
 			_form.Controls.Add(_control);
 			_control.InitializeLogger(DiscoveryServer.Log);
-			_control.InitializeAudioProgress(45, 10, 70, position => { }, labels => _segmentLabels = labels);
+			_control.InitializeAudioProgress(45, 10, 70, _seeks.Add, labels => _segmentLabels = labels);
 			_form.Show();
 		}
 
@@ -34,6 +37,11 @@ namespace Tests
 			_control.AddMarker(segmentType);
 			_control.Refresh();
 		}
+
+		// The mouse as Windows Forms raises it on the control.
+		private static void Mouse(Control control, string handler, int x, int y) =>
+			typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
+				.Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
 
 		private List<(double, double, SegmentType)> Splits() =>
 			_control.GetPodcastSplitSegments().Select(s => (s.StartOffset.TotalSeconds, s.Duration.TotalSeconds, s.SegmentType)).ToList();
@@ -98,6 +106,40 @@ namespace Tests
 			Assert.False(_control.HasValidSplitSegments());
 			Assert.StartsWith("#1: _", _segmentLabels[0]);
 			Assert.StartsWith("#2: Spot", _segmentLabels[1]);
+		}
+
+		[Fact]
+		public void TrackClickSeeksToTheClickedSecondAndADragStopsAtTheEnds()
+		{
+			var track = _control.Controls.OfType<AudioTrackBar>().Single();
+			// The tick of second 30 is 394.7 px from the left of the 600 px track.
+			Mouse(track, "OnMouseDown", 394, 32);
+			Mouse(track, "OnMouseUp", 394, 32);
+			Mouse(track, "OnMouseDown", 400, 32);
+			Mouse(track, "OnMouseMove", -100, 32);
+			Mouse(track, "OnMouseMove", 2000, 32);
+			Mouse(track, "OnMouseUp", 2000, 32);
+			Assert.Equal(new List<double> { 100, 70, 115 }, _seeks);
+		}
+
+		[Fact]
+		public void RedXDeletesItsMarkerAfterAPartialRepaintAndCtrlZThenTheNewest()
+		{
+			MarkAt(35, SegmentType.None);
+			MarkAt(10, SegmentType.None);
+			MarkAt(20, SegmentType.None);
+			var redX = _control.Controls.OfType<DeleteMarkerButton>().OrderBy(button => button.Left).Last();
+			Application.DoEvents();
+			redX.Invalidate(new Rectangle(0, 20, redX.Width, 20));
+			Application.DoEvents();
+			Mouse(redX, "OnMouseClick", 5, 5);
+			_control.Refresh();
+			Assert.Equal(3, _segmentLabels.Count);
+
+			MarkAt(35, SegmentType.None);
+			_control.DeleteLatestSplitMarker();
+			_control.Refresh();
+			Assert.EndsWith("(00:20.0 - 00:45.0)", _segmentLabels.Last());
 		}
 	}
 }

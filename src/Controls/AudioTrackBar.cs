@@ -76,11 +76,11 @@ namespace PodcastDiscovery.Controls
 			// touch _toolTip.
 			SetupTrackBar();
 
-			this._toolTip = new ToolTip
+			this._toolTip = new ToolTip(this.components)
 			{
 				Active = false,
 				InitialDelay = 0,
-				OwnerDraw = true,
+				OwnerDraw = false,
 				UseFading = true,
 				UseAnimation = true,
 				ShowAlways = false
@@ -149,8 +149,8 @@ namespace PodcastDiscovery.Controls
 			int updatedPosition = this.GetThumbPositionFromXCoordinate(eventPositionX);
 
 			// Nudges the result one second forward when the pointer is more than a full tick past
-			// the current thumb, but never onto or past the last tick index.
-			if (updatedPosition < this._maxNumberTicks - 1 && eventPositionX > this.CurrentTickXCoordinate() + (int)this._tickSpace)
+			// that second's tick, but never onto or past the last tick index.
+			if (updatedPosition < this._maxNumberTicks - 1 && eventPositionX > this.TickXCoordinateAtPosition(updatedPosition) + (int)this._tickSpace)
 			{
 				updatedPosition++;
 			}
@@ -159,7 +159,8 @@ namespace PodcastDiscovery.Controls
 				updatedPosition--;
 			}
 
-			return updatedPosition;
+			// A pointer dragged past either end gives that end's second.
+			return Math.Max(this.Minimum, Math.Min(updatedPosition, this.Maximum));
 		}
 
 		/// <summary>

@@ -16,7 +16,7 @@ namespace PodcastDiscovery.Controls
 		private Rectangle _onClickBounds;
 		
 		private ToolTip _toolTip;
-		private int _defaultLocationX;
+		private double _defaultLocationX;
 		
 		private readonly Guid _markerId;
 		private readonly TimeSpan _audioPosition;
@@ -56,10 +56,9 @@ namespace PodcastDiscovery.Controls
 
 			this.Enabled = this.Visible = true;
 
-			// The unscaled X is kept so UpdateScaleFactor can rescale it; integer division
-			// truncates, e.g. X 205 at scale 2 becomes 102 and returns as 204. A scaleFactor of
-			// zero throws.
-			this._defaultLocationX = topLocation.X / scaleFactor;
+			// The unscaled X is kept so UpdateScaleFactor can rescale it, e.g. X 205 at scale 2
+			// becomes 102.5 and returns as 205.
+			this._defaultLocationX = (double)topLocation.X / scaleFactor;
 		}
 		#endregion
 
@@ -75,11 +74,10 @@ namespace PodcastDiscovery.Controls
 
 			if (IsActive())
 			{
-				// The click bounds come from the clip rectangle's origin, so they depend on which
-				// area was last repainted.
+				// The click bounds are the whole control, whichever area was repainted.
 				this._onClickBounds = new Rectangle(
-					e.ClipRectangle.X,
-					e.ClipRectangle.Y,
+					ClientRectangle.X,
+					ClientRectangle.Y,
 					this.Width,
 					this.Height
 				);
@@ -92,26 +90,24 @@ namespace PodcastDiscovery.Controls
 				})
 				using (SolidBrush circleBrush = new SolidBrush(Color.Red))
 				{
-					// The circle's diameter equals the clip width, so the button is only round
-					// when the whole control is repainted.
-					int circleSize = e.ClipRectangle.Width;
+					// The circle's diameter equals the control's width, whichever area is repainted.
+					int circleSize = ClientRectangle.Width;
 
-					Rectangle buttonBounds = new Rectangle(e.ClipRectangle.X, e.ClipRectangle.Y, e.ClipRectangle.Width, circleSize);
+					Rectangle buttonBounds = new Rectangle(ClientRectangle.X, ClientRectangle.Y, ClientRectangle.Width, circleSize);
 
 					e.Graphics.DrawEllipse(markerPen, buttonBounds);
 					e.Graphics.FillEllipse(circleBrush, buttonBounds);
 					e.Graphics.DrawString("X", buttonFont, textBrush, buttonBounds);
 
-					int xAxisDrawPoint = e.ClipRectangle.Left + e.ClipRectangle.Width / 2;
+					int xAxisDrawPoint = ClientRectangle.Left + ClientRectangle.Width / 2;
 
 					var drawPixelPoint = new Point(xAxisDrawPoint, buttonBounds.Bottom);
 
-					// The stem is drawn upward from the circle's bottom, so it is covered by the
-					// filled circle; nothing of it extends below the circle.
+					// The stem is drawn downward from the circle's bottom to the marker.
 					e.Graphics.DrawLine(
 						markerPen,
 						drawPixelPoint.X, drawPixelPoint.Y,
-						drawPixelPoint.X, drawPixelPoint.Y - DefaultPixelMarkerHeight
+						drawPixelPoint.X, drawPixelPoint.Y + DefaultPixelMarkerHeight
 					);
 
 					// Raised on every paint so the button stays above the track it marks.
@@ -140,7 +136,7 @@ namespace PodcastDiscovery.Controls
 		/// <param name="scaleFactor"> scale factor value </param>
 		public void UpdateScaleFactor(int scaleFactor)
 		{
-			this.Location = new Point(_defaultLocationX * scaleFactor, this.Location.Y);
+			this.Location = new Point((int)Math.Round(_defaultLocationX * scaleFactor), this.Location.Y);
 			
 			// triggers the Control refresh method (OnPaint)
 			this.Invalidate(true);
@@ -158,9 +154,7 @@ namespace PodcastDiscovery.Controls
 			// instances.
 			this._toolTip?.Dispose();
 
-			// Cursor.HotSpot is the offset of the cursor image's hot spot, not the mouse position,
-			// so this test does not follow where the pointer is.
-			if (!_onClickBounds.Contains(this.Cursor.HotSpot)) return;
+			if (!_onClickBounds.Contains(PointToClient(Cursor.Position))) return;
 
 			this._toolTip = new ToolTip
 			{

@@ -109,9 +109,9 @@ namespace PodcastDiscovery.Controls
 				var location = Point.Ceiling(thumbLocation);
 				location.Offset(Point.Ceiling(barOffset));
 				
-				// The index is the count before adding, so it records insertion order and is what
+				// The index is one past the highest index, so it records insertion order and is what
 				// DeleteLatestSplitMarker uses to find the newest marker.
-				var newSplitMarker = new SplitMarker(_splitMarkers.Count, location, (int)_fpTrackBar.WidthPerSecond, audioPosition, DeleteASplitMarker, _audioTrackScaleFactor, segmentType);
+				var newSplitMarker = new SplitMarker(_splitMarkers.Select(m => m.GetIndex() + 1).DefaultIfEmpty().Max(), location, (int)_fpTrackBar.WidthPerSecond, audioPosition, DeleteASplitMarker, _audioTrackScaleFactor, segmentType);
 
 				// The new marker splits the segment under the playhead, so that segment's current
 				// type carries over to the part right of the marker.
@@ -343,7 +343,7 @@ namespace PodcastDiscovery.Controls
 		public Color GetAdDurationBackColor()
 		{
 			// Pink means a marker cannot be placed at the playhead; lime means it can.
-			return !CanAddMarker(_currentAdProgress.TotalSeconds) ? Color.Pink : Color.Lime;
+			return !CanAddMarker(_fpTrackBar.Value) ? Color.Pink : Color.Lime;
 		}
 				
 		public double GetAudioPositionAtPreviousSplitMarker()

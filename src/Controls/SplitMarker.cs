@@ -14,7 +14,7 @@ namespace PodcastDiscovery.Controls
 		private readonly DeleteMarkerButton _deleteMarkerButton;
 
 		private Point _location;
-		private int _defaultLocationX;
+		private double _defaultLocationX;
 
 		private const int MarkerHeight = 30;
 		
@@ -31,8 +31,8 @@ namespace PodcastDiscovery.Controls
 			_id = Guid.NewGuid();
 			_location = location;
 			SegmentTypeMarkerLeft = segmentType;
-			// Integer division: x 205 at scale 2 stores 102 and rescales to 204 at scale 2.
-			_defaultLocationX = location.X / scaleFactor;
+			// x 205 at scale 2 stores 102.5 and rescales to 205 at scale 2.
+			_defaultLocationX = (double)location.X / scaleFactor;
 
 			var frameBounds = new Rectangle(location, new Size(width, MarkerHeight));
 			var markerEndLocation = GetMarkerEndLocation(frameBounds);
@@ -66,7 +66,7 @@ namespace PodcastDiscovery.Controls
 
 		public void UpdateScaleFactor(int scaleFactor)
 		{
-			_location = new Point(_defaultLocationX * scaleFactor, _location.Y);
+			_location = new Point((int)Math.Round(_defaultLocationX * scaleFactor), _location.Y);
 			_deleteMarkerButton.UpdateScaleFactor(scaleFactor);
 		}
 

@@ -151,6 +151,7 @@ namespace AxWMPLib
 		public bool Ctlenabled { get; set; } = true;
 		public PlayerControls Ctlcontrols { get; }
 		public Media currentMedia { get; private set; }
+		public WMPLib.WMPPlayState playState => State;
 		public ErrorQueue Error { get; } = new ErrorQueue();
 
 		private WMPLib.WMPPlayState State { get; set; } = WMPLib.WMPPlayState.wmppsStopped;
