@@ -138,7 +138,7 @@ namespace PodcastDiscovery {
 
     private void frmSplitFingerprint_FormClosing(object sender, FormClosingEventArgs e) {
       _log.Info("FormClosing method called");
-      _helpDlg?.Close();
+      _helpDlg?.Dispose();
       // Any user close that is not a confirmed split (Cancel, Esc or the window's X) discards
       // markers and segments, so the caller sees an empty SplitSegments.
       if (e.CloseReason == CloseReason.UserClosing && DialogResult != DialogResult.OK) {
