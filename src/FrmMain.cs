@@ -1701,13 +1701,16 @@ namespace PodcastDiscovery
                     }
                     break;
                 case WmPlaybackPlayOrPause:
-                    if (!_ignoreMediaErrors && player.playState == WMPPlayState.wmppsPlaying)
+                    if (!_ignoreMediaErrors)
                     {
-                        player.Ctlcontrols.pause();
-                    }
-                    else if (!_ignoreMediaErrors)
-                    {
-                        player.Ctlcontrols.play();
+                        if (player.playState == WMPPlayState.wmppsPlaying)
+                        {
+                            player.Ctlcontrols.pause();
+                        }
+                        else
+                        {
+                            player.Ctlcontrols.play();
+                        }
                     }
                     break;
                 case WmPlayback:
