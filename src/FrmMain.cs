@@ -35,7 +35,7 @@ namespace PodcastDiscovery
         private const int WmPlaybackPlay = 0x8005;
         private const int WmPlaybackPause = 0x8006;
         private const int WmPlaybackPlayOrPause = 0x8007;
-        private const int WmPlayback = 0x8008;
+        private const int WmPlaybackSeek = 0x8008;
         private const int WmPlaybackSkipTrailer = 0x800C;
         private const int WmPlaybackRestart = 0x800D;
         private const int WmPlaybackEnd = 0x800E;
@@ -202,28 +202,28 @@ namespace PodcastDiscovery
                     _username = myDlg.Username;
                     _password = myDlg.Password;
                     _serviceUrl = myDlg.ServiceSite;
-                    string siteLower = myDlg.ServiceSite;
+                    string apiUrl = myDlg.ServiceSite;
 
-                    if (!string.IsNullOrWhiteSpace(siteLower))
+                    if (!string.IsNullOrWhiteSpace(apiUrl))
                     {
-                        if (siteLower[siteLower.Length - 1] != '/')
+                        if (apiUrl[apiUrl.Length - 1] != '/')
                         {
-                            siteLower += "/";
+                            apiUrl += "/";
                         }
                         // If the entered URL already contains the API folder, the picklist base
                         // URL is everything before it; otherwise the folder is appended for the
                         // web API client. E.g. "host/" becomes "host/discovery-api/".
-                        var i = siteLower.IndexOf(DiscoveryApiDir, StringComparison.InvariantCultureIgnoreCase);
+                        var i = apiUrl.IndexOf(DiscoveryApiDir, StringComparison.InvariantCultureIgnoreCase);
                         if (i > -1)
                         {
-                            _serviceUrl = siteLower.Substring(0, i);
+                            _serviceUrl = apiUrl.Substring(0, i);
                         }
                         else
                         {
-                            siteLower += DiscoveryApiDir + "/";
+                            apiUrl += DiscoveryApiDir + "/";
                         }
 
-                        _waClient = new ClsWebApiClient(_log, _username, _password, siteLower);
+                        _waClient = new ClsWebApiClient(_log, _username, _password, apiUrl);
                         _creative = new ClsCreative(_waClient, _log);
 
                         try
@@ -410,7 +410,7 @@ namespace PodcastDiscovery
 
             SetBusyUI(true);
 
-            var retryQueueDialogResult = DialogResult.None;
+            var exitDialogResult = DialogResult.None;
             var hasActiveUserSession = _waClient?.HasActiveSession();
 
             if (!_forceClose && e.CloseReason == CloseReason.UserClosing)
@@ -426,11 +426,11 @@ namespace PodcastDiscovery
                 var dialogButtons = (hasActiveFingerprint == true) ? MessageBoxButtons.YesNoCancel : MessageBoxButtons.YesNo;
 
                 SetBusyUI(false);
-                retryQueueDialogResult = MessageBox.Show(
+                exitDialogResult = MessageBox.Show(
                     dialogMessage,
                     "",
                     dialogButtons);
-                switch (retryQueueDialogResult)
+                switch (exitDialogResult)
                 {
                     case DialogResult.Cancel:
                         // not closing the UI, so leave queue state intact
@@ -475,13 +475,13 @@ namespace PodcastDiscovery
             if (hasActiveUserSession == true && _creative != null)
             {
                 var taskList = new List<Task>();
-                if (retryQueueDialogResult == DialogResult.No)
+                if (exitDialogResult == DialogResult.No)
                 {
                     // "No" drops the server-side queue, because new filters or a new login will
                     // follow.
                     taskList.Add(Task.Run(() => _creative.RemoveCreatives(persistQueue: false)));
                 }
-                if (retryQueueDialogResult == DialogResult.Yes || _forceClose)
+                if (exitDialogResult == DialogResult.Yes || _forceClose)
                 {
                     taskList.Add(Task.Run(() => _creative.EndSession()));
                 }
@@ -1713,7 +1713,7 @@ namespace PodcastDiscovery
                         }
                     }
                     break;
-                case WmPlayback:
+                case WmPlaybackSeek:
                     // WParam carries a signed seek increment in seconds from the external picklist
                     // process.
                     int increment = (int)m.WParam;
