@@ -54,7 +54,7 @@ namespace PodcastDiscovery
 
 		public async Task<AdminParameters> GetAdministrativeParameters()
 		{
-			return await _waClient.GetAdminstrativeParameters();
+			return await _waClient.GetAdministrativeParameters();
 		}
 
 		public async Task<IList<MarketInfo>> GetListOfMarkets()

@@ -382,9 +382,9 @@ namespace PodcastDiscovery
       /// Gets the administrative parameters.
       /// </summary>
       /// <returns></returns>
-      public async Task<AdminParameters> GetAdminstrativeParameters()
+      public async Task<AdminParameters> GetAdministrativeParameters()
       {
-         _log.Info("GetAdminstrativeParameters method called");
+         _log.Info("GetAdministrativeParameters method called");
 
          AdminParameters adminParams = new AdminParameters();
 
@@ -400,17 +400,17 @@ namespace PodcastDiscovery
          {
             adminParams = JsonConvert.DeserializeObject<AdminParameters>(
                await getResponse.Content.ReadAsStringAsync());
-            _log.Info("GetAdminstrativeParameters successful");
+            _log.Info("GetAdministrativeParameters successful");
          }
          else
          {
-            string errMsg = "GetAdminstrativeParameters failed:\n" + await getResponse.Content.ReadAsStringAsync();
+            string errMsg = "GetAdministrativeParameters failed:\n" + await getResponse.Content.ReadAsStringAsync();
             LogActivity(errMsg, "GET", requestUrl, LogLevel.Error);
          }
 
          return adminParams;
 
-      }  // end GetAdminstrativeParameters()
+      }  // end GetAdministrativeParameters()
 
 
       /// <summary>
@@ -630,13 +630,13 @@ namespace PodcastDiscovery
          string requestUrl = $"api/podcast/creative/{fingerprintId}/lock";
          LogActivity( $"Unlocking fingerprint ID '{fingerprintId}'", 
                       "DELETE", requestUrl, LogLevel.Info );
-         HttpResponseMessage putResponse = await client.DeleteAsync(requestUrl);
+         HttpResponseMessage deleteResponse = await client.DeleteAsync(requestUrl);
 
-         bool success = putResponse.StatusCode == HttpStatusCode.OK;
+         bool success = deleteResponse.StatusCode == HttpStatusCode.OK;
 
          if (!success)
          {
-            string content = await putResponse.Content.ReadAsStringAsync();
+            string content = await deleteResponse.Content.ReadAsStringAsync();
             string errMsg = "UnlockFingerprint failed:\n" + content;
             LogActivity( errMsg, "", "", LogLevel.Error );
          }
