@@ -73,7 +73,7 @@ namespace PodcastDiscovery {
     // Key: M/J/S => place marker, Key: Ctrl+Z => delete latest marker, Key: Ctrl+Left/Right => jump to previous/next marker
     private void FrmSplitFingerprint_KeyDown(object sender, KeyEventArgs e) {
       _log.Info("KeyDown method called");
-      var  prevMarkAudioPosition    = 0d;
+      var  markerAudioPosition    = 0d;
 
       switch (e.KeyData) {
         case Keys.M:
@@ -98,23 +98,23 @@ namespace PodcastDiscovery {
           e.Handled = true;
           break;
         case Keys.Control | Keys.Left:
-          prevMarkAudioPosition = fingerprintSplitControl.GetAudioPositionAtPreviousSplitMarker();
+          markerAudioPosition = fingerprintSplitControl.GetAudioPositionAtPreviousSplitMarker();
           // A position of 0 means there is no marker in that direction, so no seek happens.
-          if (prevMarkAudioPosition > 0) {
-            _log.Info($"Jump to previous marker at ad duration: {prevMarkAudioPosition}");
+          if (markerAudioPosition > 0) {
+            _log.Info($"Jump to previous marker at ad duration: {markerAudioPosition}");
             // Marker positions are relative to the ad. Adding StartOffset makes them episode
             // positions. For example, 12.8 s + 30 s = 42.8 s, which the int cast truncates to 42.
-            prevMarkAudioPosition += _fingerprint.StartOffset.TotalSeconds;
-            _seekAudioHandler((int)prevMarkAudioPosition);
+            markerAudioPosition += _fingerprint.StartOffset.TotalSeconds;
+            _seekAudioHandler((int)markerAudioPosition);
           }
           e.Handled = true;
           break;
         case Keys.Control | Keys.Right:
-          prevMarkAudioPosition = fingerprintSplitControl.GetAudioPositionAtNextSplitMarker();
-          if (prevMarkAudioPosition > 0) {
-            _log.Info($"Jump to next marker at ad duration: {prevMarkAudioPosition}");
-            prevMarkAudioPosition += _fingerprint.StartOffset.TotalSeconds;
-            _seekAudioHandler((int)prevMarkAudioPosition);
+          markerAudioPosition = fingerprintSplitControl.GetAudioPositionAtNextSplitMarker();
+          if (markerAudioPosition > 0) {
+            _log.Info($"Jump to next marker at ad duration: {markerAudioPosition}");
+            markerAudioPosition += _fingerprint.StartOffset.TotalSeconds;
+            _seekAudioHandler((int)markerAudioPosition);
           }
           e.Handled = true;
           break;
@@ -266,8 +266,8 @@ namespace PodcastDiscovery {
 
       // An int SelectedValue is used directly. Otherwise the text must exactly match an item, for
       // example "16" gives a scale of 16.
-      if (audioTrackScaleComboBox.SelectedValue is int index)
-        _audioTrackScaleFactor = index;
+      if (audioTrackScaleComboBox.SelectedValue is int scaleFactor)
+        _audioTrackScaleFactor = scaleFactor;
       else if (stringEntryIndex >= 0) {
         audioTrackScaleComboBox.SelectedIndex = stringEntryIndex;
         audioTrackScaleComboBox.Text = ((string)audioTrackScaleComboBox.Items[stringEntryIndex]) ?? comboBoxText;

@@ -55,14 +55,14 @@ namespace PodcastDiscovery.Controls
 		{			
 			// The track bar works in whole seconds, so a 90.7 s episode gets a maximum of 90; the
 			// fractional end is kept only in _endOffset.
-			var intValue = (int)Math.Floor(maxPlaybackSeconds);
+			var totalSeconds = (int)Math.Floor(maxPlaybackSeconds);
 			// Truncated to whole seconds, so a 2.9 s minimum becomes 2.
 			_minimumSegmentDurationInSeconds = (int) minimumSegmentDurationInSeconds;
 
 			_endOffset = TimeSpan.FromSeconds(maxPlaybackSeconds);
 			_segmentUpdateHandler = segmentUpdateHandler;
 
-			_fpTrackBar = new AudioTrackBar(AudioTrackBarLocation, intValue, startOffsetInSeconds, seekAudioHandler);
+			_fpTrackBar = new AudioTrackBar(AudioTrackBarLocation, totalSeconds, startOffsetInSeconds, seekAudioHandler);
 			Controls.Add(_fpTrackBar);
 		}
 
@@ -115,8 +115,8 @@ namespace PodcastDiscovery.Controls
 
 				// The new marker splits the segment under the playhead, so that segment's current
 				// type carries over to the part right of the marker.
-				var testSegmentType = GetSplitSegmentAtDuration(_currentAdProgress)?.GetSegmentType() ?? SegmentType.None;
-				newSplitMarker.SegmentTypeMarkerRight = testSegmentType;
+				var currentSegmentType = GetSplitSegmentAtDuration(_currentAdProgress)?.GetSegmentType() ?? SegmentType.None;
+				newSplitMarker.SegmentTypeMarkerRight = currentSegmentType;
 
 				_splitMarkers.Add(newSplitMarker);
 				Controls.Add(newSplitMarker.GetDeleteMarkerButton());
@@ -126,7 +126,7 @@ namespace PodcastDiscovery.Controls
 				_splitMarkers = _splitMarkers.OrderBy(m => m.GetAudioTime()).ToList();
 
 				// Update Previous and Next segment type to ensure there are no overlaps
-				UpdateSegmentForNeighboringMarkers(audioPosition, segmentType, testSegmentType);
+				UpdateSegmentForNeighboringMarkers(audioPosition, segmentType, currentSegmentType);
 
 				_forceRefresh = true;
 				Invalidate();
@@ -279,8 +279,8 @@ namespace PodcastDiscovery.Controls
 			{
 				// Uses <= and >=, so a marker exactly at the position counts as both previous and
 				// next, giving a distance of 0 that blocks a duplicate marker.
-				var updatedVal = _splitMarkers.LastOrDefault(m => m.GetAudioTime() <= currentDuration);
-				previousMarker = updatedVal?.GetAudioTime().TotalSeconds ?? previousMarker;
+				var splitMarker = _splitMarkers.LastOrDefault(m => m.GetAudioTime() <= currentDuration);
+				previousMarker = splitMarker?.GetAudioTime().TotalSeconds ?? previousMarker;
 			}
 
 			return previousMarker;
@@ -291,8 +291,8 @@ namespace PodcastDiscovery.Controls
 			double nextMarker = _fpTrackBar.Maximum;
 			if (HasSplitMarkers())
 			{
-				var updatedVal = _splitMarkers.FirstOrDefault(m => m.GetAudioTime() >= currentDuration);
-				nextMarker = updatedVal?.GetAudioTime().TotalSeconds ?? nextMarker;
+				var splitMarker = _splitMarkers.FirstOrDefault(m => m.GetAudioTime() >= currentDuration);
+				nextMarker = splitMarker?.GetAudioTime().TotalSeconds ?? nextMarker;
 			}
 
 			return nextMarker;
