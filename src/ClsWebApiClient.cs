@@ -357,9 +357,7 @@ namespace PodcastDiscovery
       /// <returns></returns>
       private string GetSerializedDateFormat(DateTimeOffset dateTimeOffset)
       {
-         var result = string.Format("{0:O}", dateTimeOffset);
-
-         return result;
+         return string.Format("{0:O}", dateTimeOffset);
 
       }  // end GetSerializedDateFormat
 
@@ -456,7 +454,7 @@ namespace PodcastDiscovery
       /// </summary>
       /// <param name="marketId"></param>
       /// <returns></returns>
-      public async Task<List<int>> GetFingerprintIDs(int marketId, int sortOrder = 2, int languageId = -1)
+      public async Task<List<int>> GetFingerprintIDs(int marketId, int sortOrder = 2, int languageId = (int)DiscoveryLanguage.All)
       {
          _log.Info("GetFingerprintIDs method called");
 

@@ -106,7 +106,7 @@ namespace PodcastDiscovery
             _helpDlg = new FrmPlayerInstructions();
 
             _log = log ?? throw new ArgumentNullException(nameof(log));
-            Text = $"{Text} v{System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString()}";
+            Text = $"{Text} v{System.Reflection.Assembly.GetExecutingAssembly().GetName().Version}";
         }
 
         private void InitializePlaybackTimer()
@@ -745,10 +745,9 @@ namespace PodcastDiscovery
 
         private string GetCurrentFilterSelection()
         {
-            var filterSummary = _isSearchMode ?
+            return _isSearchMode ?
                 $"Selected Fingerprint: {_fingerprintId}" :
                 $"Selected Filters: { $"{{ Market: {_market}" }, { $"Language: {_language}" }, { $"Sort Order: {_sortOrderDesc} }}" }";
-            return filterSummary;
         }
 
         private string GetCurrentAdvertiserSelection()
@@ -1069,9 +1068,7 @@ namespace PodcastDiscovery
                 // Reads only the most recent entry in the player's error queue.
                 int index = player.Error.errorCount - 1;
                 WMPLib.IWMPErrorItem2 err = (WMPLib.IWMPErrorItem2)player.Error[index];
-                int errorCode = err.errorCode;
-                string errorDescription = err.errorDescription;
-                string message = $"Error playing media file (Code: {errorCode}). {errorDescription}";
+                string message = $"Error playing media file (Code: {err.errorCode}). {err.errorDescription}";
                 message += (!string.IsNullOrWhiteSpace(err.customUrl)) ? "\nMore info: " + err.customUrl : "";
                 _log.Error(message);
                 switch (MessageBox.Show("Exit application? Click 'No' to skip creative.\n\n" + message,
@@ -1289,8 +1286,7 @@ namespace PodcastDiscovery
         {
             // Advertiser fields change when the picklist or self-promo fills them, so completion
             // is re-evaluated here.
-            var canComplete = _hasMetMinimumListenThreshold && ValidateSelections();
-            btnComplete.Enabled = canComplete;
+            btnComplete.Enabled = _hasMetMinimumListenThreshold && ValidateSelections();
         }
 
         private bool ValidateAdType()
@@ -1342,8 +1338,7 @@ namespace PodcastDiscovery
             }
 
             UpdateTitleFieldsActive(prevSelfPromo);
-            var canComplete = _hasMetMinimumListenThreshold && ValidateSelections();
-            btnComplete.Enabled = canComplete;
+            btnComplete.Enabled = _hasMetMinimumListenThreshold && ValidateSelections();
         }
 
         private void UpdateTitleFieldsActive(bool prevSelfPromo)
@@ -1512,7 +1507,7 @@ namespace PodcastDiscovery
                 if (dlgHandle != IntPtr.Zero)
                 {
                     // 0x0010 is WM_CLOSE.
-                    SendMessage(dlgHandle, (uint)0x0010, IntPtr.Zero, IntPtr.Zero); // 0x0010 == WM_CLOSE
+                    SendMessage(dlgHandle, 0x0010, IntPtr.Zero, IntPtr.Zero);
                     _log.Info(dlgSource + ": Idle popup dismissed");
                 }
             }

@@ -177,7 +177,7 @@ namespace PodcastDiscovery.Controls
 				TimeSpan timeSpan = new TimeSpan(0, 0, updatedPosition);
 
 				this._toolTip.Show(
-					$"{Math.Floor(timeSpan.TotalMinutes):0#}:{timeSpan.Seconds:00}" ?? "",
+					$"{Math.Floor(timeSpan.TotalMinutes):0#}:{timeSpan.Seconds:00}",
 					this,
 					(int)Math.Ceiling(p.X - TooltipPositionOffset),
 					(int)Math.Ceiling(this._thumbRectangle.Top - TooltipPositionOffset)

@@ -312,8 +312,7 @@ namespace PodcastDiscovery.Controls
 			var distToNext = nextMarker - value;
 
 			// Return true if the distance between the selected location and adjacent marker(s) are more or equal to the minimum segment duration
-			var res = distToPrev >= _minimumSegmentDurationInSeconds && distToNext >= _minimumSegmentDurationInSeconds;
-			return res;
+			return distToPrev >= _minimumSegmentDurationInSeconds && distToNext >= _minimumSegmentDurationInSeconds;
 		}
 
 		private SplitSegment GetSplitSegmentAtDuration(TimeSpan currentDuration)
@@ -356,8 +355,7 @@ namespace PodcastDiscovery.Controls
 			var nextMarker = GetNextMarkerPosition(_currentAdProgress);
 			// Returns 0 when there is no marker before the end of the bar, rather than the bar
 			// maximum.
-			nextMarker = (int)nextMarker < _fpTrackBar.Maximum ? nextMarker : 0.0;
-			return nextMarker;
+			return (int)nextMarker < _fpTrackBar.Maximum ? nextMarker : 0.0;
 		}
 
 
