@@ -680,6 +680,9 @@ namespace PodcastDiscovery
                 lblTitlerName.Visible = txtTitlerName.Visible = isKnownSpotSearchMode;
                 lblSegmentType.Visible = txtSegmentType.Visible = _isSearchMode;
                 UpdateGoBackActive();
+                // Mono leaves no control focused when a dialog closes over a clicked button that was
+                // disabled meanwhile, and the form then gets only some keys; the focus is set again here.
+                Focus();
                 SetBusyUI(false);
             }
             else
