@@ -680,8 +680,13 @@ namespace PodcastDiscovery
                 lblTitlerName.Visible = txtTitlerName.Visible = isKnownSpotSearchMode;
                 lblSegmentType.Visible = txtSegmentType.Visible = _isSearchMode;
                 UpdateGoBackActive();
-                // Mono leaves no control focused when a dialog closes over a clicked button that was
-                // disabled meanwhile, and the form then gets only some keys; the focus is set again here.
+                // Mono keeps the focus on a clicked button that was disabled meanwhile, and once another
+                // window closes over it no control has the focus and the form gets only some keys. As on
+                // Windows, the focus moves on to the next control, and is set again here.
+                if (ActiveControl?.Enabled == false)
+                {
+                    SelectNextControl(ActiveControl, true, true, true, true);
+                }
                 Focus();
                 SetBusyUI(false);
             }
